@@ -5,6 +5,7 @@ namespace xl_cabig_mobile
     using System;
     using System.Collections;
     using System.ComponentModel;
+    using System.Configuration;
     using System.Drawing;
     using System.Reflection;
     using System.Text.RegularExpressions;
@@ -40,6 +41,8 @@ namespace xl_cabig_mobile
         public Settings()
         {
             this.InitializeComponent();
+            // The program's config file (appSettings key "url") may point both addresses elsewhere.
+            this.defurl = this.url = ConfigurationManager.AppSettings["url"] ?? this.url;
             this.txt_indexurl.Text = this.indexurl;
             this.txt_cabigurl.Text = this.url;
             this.changedQ = false;
