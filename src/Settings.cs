@@ -35,8 +35,8 @@ namespace xl_cabig_mobile
         private MenuItem menuItem3;
         public CHessianMethodCaller MethodCaller;
         public string news;
-        public ArrayList mask;
-        public ArrayList rows;
+        public ArrayList mask = new ArrayList();
+        public ArrayList rows = new ArrayList();
 
         public Settings()
         {
@@ -74,6 +74,7 @@ namespace xl_cabig_mobile
                 }
                 catch (Exception)
                 {
+                    this.connected = false;
                     MessageBox.Show("Error: Connectivity could not be established with the caBIG dotNET server. Please reconfigure the MOBILE client.");
                 }
             }

@@ -229,10 +229,13 @@ namespace xl_cabig_mobile
             stg.ShowDialog();
             if (stg.changedQ)
             {
-                // Clearing the list while the mask still marks rows as shown would break the index
-                // walk, so this relies on Settings having reset mask and rows when changedQ is
-                // set.
+                // Clearing the list clears the mask flags with it, so the walk below refills the
+                // list from whatever rows Settings holds.
                 list_results.Items.Clear();
+                for (int n1 = 0; n1 < stg.mask.Count; n1++)
+                {
+                    stg.mask[n1] = false;
+                }
                 query_srch("");
                 query_srch(box_search.Text);
             }

@@ -89,6 +89,11 @@ namespace xl_cabig_mobile.Tests
 
         // Runs each step from a timer tick, the next one armed first, so that a step acts inside the
         // modal dialog or message box that the test's call, or the step before, opened.
+        private static void Later(params Action[] steps)
+        {
+            Later(new Queue<Action>(steps));
+        }
+
         private static void Later(Queue<Action> steps)
         {
             Timer timer = new Timer();
@@ -158,24 +163,24 @@ namespace xl_cabig_mobile.Tests
         public void FindOnAConceptTheServerCannotResolveShowsTheErrorInstead()
         {
             ui main = Open(this.fixture.address);
-            Later(new Queue<Action>(new Action[] { this.CloseTop }));
+            Later(this.CloseTop);
 
             Get<MenuItem>(main, "menu_connect").PerformClick();
 
             Assert.Equal("MessageBoxForm", Assert.Single(this.closed));
             Assert.Empty(Application.OpenForms.OfType<details>());
         }
-    
+
         [Fact]
         public void SettingsBackWithAnotherAddressReconnectsAndReloadsTheList()
         {
             ui main = Open(this.fixture.address);
             ListViewItem before = Get<ListView>(main, "list_results").Items[0];
-            Later(new Queue<Action>(new Action[] { delegate
+            Later(delegate
             {
                 Get<TextBox>(main.stg, "txt_cabigurl").Text = this.fixture.address.Replace("127.0.0.1", "localhost");
                 Get<MenuItem>(main.stg, "menuItem2").PerformClick();
-            } }));
+            });
 
             Get<MenuItem>(main, "menuItem1").PerformClick();
 
@@ -186,10 +191,15 @@ namespace xl_cabig_mobile.Tests
         [Fact]
         public void QuitClosesEveryForm()
         {
-            ui main = Open(this.fixture.address);
-            new details();
+            ui main = new ui();
+            Point(main.stg, this.fixture.address);
+            Later(delegate
+            {
+                new details();
+                Get<MenuItem>(main, "menuItem2").PerformClick();
+            }, main.Dispose);
 
-            Get<MenuItem>(main, "menuItem2").PerformClick();
+            Application.Run(main);
 
             Assert.Empty(Application.OpenForms);
         }
@@ -212,6 +222,52 @@ namespace xl_cabig_mobile.Tests
             Point(stg, nobody);
 
             Assert.ThrowsAny<Exception>(() => stg.formconnection());
+        }
+
+        [Fact]
+        public void TypingAfterAFailedStartSearchesAnEmptyList()
+        {
+            Later(this.CloseTop);
+            ui main = Open(nobody);
+
+            Assert.Equal("MessageBoxForm", Assert.Single(this.closed));
+            Get<TextBox>(main, "box_search").Text = "g";
+            Assert.Empty(Names(main));
+        }
+
+        [Fact]
+        public void AFailedReconnectIsTriedAgainOnTheNextBack()
+        {
+            ui main = Open(this.fixture.address);
+            ListViewItem before = Get<ListView>(main, "list_results").Items[0];
+            TextBox address = Get<TextBox>(main.stg, "txt_cabigurl");
+            MenuItem back = Get<MenuItem>(main.stg, "menuItem2");
+            Later(
+                delegate { address.Text = nobody; back.PerformClick(); },
+                this.CloseTop,
+                delegate { address.Text = this.fixture.address; back.PerformClick(); });
+
+            Get<MenuItem>(main, "menuItem1").PerformClick();
+
+            Assert.Equal(all, Names(main));
+            Assert.NotSame(before, Get<ListView>(main, "list_results").Items[0]);
+        }
+
+        [Fact]
+        public void RestoringTheDefaultAddressAfterAChangeRefillsTheList()
+        {
+            ui main = Open(this.fixture.address);
+            TextBox address = Get<TextBox>(main.stg, "txt_cabigurl");
+            MenuItem back = Get<MenuItem>(main.stg, "menuItem2");
+            Later(delegate { address.Text = this.fixture.address.Replace("127.0.0.1", "localhost"); back.PerformClick(); });
+            Get<MenuItem>(main, "menuItem1").PerformClick();
+            Later(delegate { address.Text = this.fixture.address; back.PerformClick(); });
+
+            Get<MenuItem>(main, "menuItem1").PerformClick();
+
+            Assert.Equal(all, Names(main));
+            Get<TextBox>(main, "box_search").Text = "g";
+            Assert.Equal(new[] { "Genome", "Gene" }, Names(main));
         }
     }
 }
