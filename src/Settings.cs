@@ -127,6 +127,9 @@ namespace xl_cabig_mobile
         private void evn_quit(object sender, EventArgs e)
         {
             Application.Exit();
+            // Under Mono the quit message posted from inside this modal dialog ends only the dialog's
+            // loop, and the program would stay running with no window.
+            Environment.Exit(0);
         }
 
         protected override void Dispose(bool disposing)
