@@ -23,6 +23,7 @@ namespace xl_cabig_mobile
         private IContainer components;
         public bool connected;
         public bool changedQ;
+        private bool closedQ;
         private TextBox box_news;
         private TextBox txt_cabigurl;
         private TextBox txt_indexurl;
@@ -63,13 +64,20 @@ namespace xl_cabig_mobile
         private void evn_close(object sender, EventArgs e)
         {
             // Reconnects when the address differs from the default or no connection is flagged.
-            // Otherwise the form just closes.
+            // Otherwise the form just closes. Back's own Close fires Closed, which finds closedQ set
+            // and has nothing left to do.
+            if (this.closedQ)
+            {
+                this.closedQ = false;
+                return;
+            }
             if (!this.txt_cabigurl.Text.Equals(this.defurl) || !this.connected)
             {
                 this.changedQ = true;
                 try
                 {
                     this.formconnection();
+                    this.closedQ = sender == this.menuItem2;
                     this.Close();
                 }
                 catch (Exception)
@@ -80,6 +88,7 @@ namespace xl_cabig_mobile
             }
             else
             {
+                this.closedQ = sender == this.menuItem2;
                 this.Close();
             }
         }
