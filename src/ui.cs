@@ -13,8 +13,8 @@ namespace xl_cabig_mobile
     {
         private System.ComponentModel.IContainer components;
         private MainMenu menu;
-        private MenuItem menu_quit;
-        private MenuItem menu_connect;
+        private MenuItem menu_file;
+        private MenuItem menu_find;
         private MenuItem menu_connecting;
         private MenuItem menu_back;
 
@@ -59,10 +59,10 @@ namespace xl_cabig_mobile
         private void InitializeComponent()
         {
             this.menu = new System.Windows.Forms.MainMenu();
-            this.menu_quit = new System.Windows.Forms.MenuItem();
+            this.menu_file = new System.Windows.Forms.MenuItem();
             this.menuItem1 = new System.Windows.Forms.MenuItem();
             this.menuItem2 = new System.Windows.Forms.MenuItem();
-            this.menu_connect = new System.Windows.Forms.MenuItem();
+            this.menu_find = new System.Windows.Forms.MenuItem();
             this.menu_back = new System.Windows.Forms.MenuItem();
             this.menu_connecting = new System.Windows.Forms.MenuItem();
             this.menu_view = new System.Windows.Forms.MenuItem();
@@ -75,14 +75,14 @@ namespace xl_cabig_mobile
             // 
             // menu
             // 
-            this.menu.MenuItems.Add(this.menu_quit);
-            this.menu.MenuItems.Add(this.menu_connect);
+            this.menu.MenuItems.Add(this.menu_file);
+            this.menu.MenuItems.Add(this.menu_find);
             // 
-            // menu_quit
+            // menu_file
             // 
-            this.menu_quit.MenuItems.Add(this.menuItem1);
-            this.menu_quit.MenuItems.Add(this.menuItem2);
-            this.menu_quit.Text = "Menu";
+            this.menu_file.MenuItems.Add(this.menuItem1);
+            this.menu_file.MenuItems.Add(this.menuItem2);
+            this.menu_file.Text = "Menu";
             // 
             // menuItem1
             // 
@@ -94,10 +94,10 @@ namespace xl_cabig_mobile
             this.menuItem2.Text = "Quit";
             this.menuItem2.Click += new System.EventHandler(evn_exit);
             // 
-            // menu_connect
+            // menu_find
             // 
-            this.menu_connect.Text = "Find";
-            this.menu_connect.Click += new System.EventHandler(evn_details);
+            this.menu_find.Text = "Find";
+            this.menu_find.Click += new System.EventHandler(evn_details);
             // 
             // menu_back
             // 

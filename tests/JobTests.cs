@@ -147,7 +147,7 @@ namespace xl_cabig_mobile.Tests
             list.SelectedItems.Clear();
             list.Items[4].Selected = true;
 
-            Get<MenuItem>(main, "menu_connect").PerformClick();
+            Get<MenuItem>(main, "menu_find").PerformClick();
 
             details dt = Application.OpenForms.OfType<details>().Single();
             Assert.Equal("Gene", Get<Label>(dt, "txt_name").Text);
@@ -165,7 +165,7 @@ namespace xl_cabig_mobile.Tests
             ui main = Open(this.fixture.address);
             Later(this.CloseTop);
 
-            Get<MenuItem>(main, "menu_connect").PerformClick();
+            Get<MenuItem>(main, "menu_find").PerformClick();
 
             Assert.Equal("MessageBoxForm", Assert.Single(this.closed));
             Assert.Empty(Application.OpenForms.OfType<details>());
