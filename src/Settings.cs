@@ -111,20 +111,20 @@ namespace xl_cabig_mobile
             // The server returns one flat list of triples. For entries a, b, c the row text is b,
             // and the sub-items are c then a. A count that is not a multiple of 3 throws on the
             // last partial triple.
-            ArrayList list = (ArrayList) this.MethodCaller.DoHessianMethodCall(new object[0], this.m_get_allconcepts);
+            ArrayList concepts = (ArrayList) this.MethodCaller.DoHessianMethodCall(new object[0], this.m_get_allconcepts);
             // Both lists start at one slot per triple. For example, 30 entries give capacity 10.
-            this.mask = new ArrayList(list.Count / 3);
-            this.rows = new ArrayList(list.Count / 3);
-            for (int i = 0; i < list.Count; i += 3)
+            this.mask = new ArrayList(concepts.Count / 3);
+            this.rows = new ArrayList(concepts.Count / 3);
+            for (int i = 0; i < concepts.Count; i += 3)
             {
                 ListViewItem item = new ListViewItem();
-                ListViewItem.ListViewSubItem item2 = new ListViewItem.ListViewSubItem();
-                ListViewItem.ListViewSubItem item3 = new ListViewItem.ListViewSubItem();
-                item.Text = (string) list[i + 1];
-                item2.Text = (string) list[i + 2];
-                item3.Text = (string) list[i];
-                item.SubItems.Add(item2);
-                item.SubItems.Add(item3);
+                ListViewItem.ListViewSubItem description = new ListViewItem.ListViewSubItem();
+                ListViewItem.ListViewSubItem code = new ListViewItem.ListViewSubItem();
+                item.Text = (string) concepts[i + 1];
+                description.Text = (string) concepts[i + 2];
+                code.Text = (string) concepts[i];
+                item.SubItems.Add(description);
+                item.SubItems.Add(code);
                 this.rows.Add(item);
                 // mask holds one false flag per row, added in the same order as rows.
                 this.mask.Add(false);
