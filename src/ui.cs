@@ -340,8 +340,8 @@ namespace xl_cabig_mobile
 
                 //get concept information
                 ArrayList o = (ArrayList)hmc.DoHessianMethodCall(new object[] { list_results.Items[list_results.SelectedIndices[0]].SubItems[2].Text }, m_get_domainobject_byCode);
-                caBIGDomainObject_fullName q = (caBIGDomainObject_fullName)hmc.DoHessianMethodCall(new object[] { (String)o[0] }, m_get_domainobject_fullname);
-                caBIGDataService p = (caBIGDataService)hmc.DoHessianMethodCall(new object[] { (String)o[1] }, m_get_dataservice);
+                caBIGDomainObject_fullName q = (caBIGDomainObject_fullName)hmc.DoHessianMethodCall(new object[] { o[0] }, m_get_domainobject_fullname);
+                caBIGDataService p = (caBIGDataService)hmc.DoHessianMethodCall(new object[] { o[1] }, m_get_dataservice);
 
                 details dt = new details();
                 dt.setdata(list_results.Items[list_results.SelectedIndices[0]].SubItems[0].Text, list_results.Items[list_results.SelectedIndices[0]].SubItems[2].Text, list_results.Items[list_results.SelectedIndices[0]].SubItems[1].Text, p.URL, p.Comments, q.ClassName, q.PackageName);
