@@ -339,12 +339,12 @@ namespace xl_cabig_mobile
                 CHessianMethodCaller hmc = stg.MethodCaller;
 
                 //get concept information
-                ArrayList o = (ArrayList)hmc.DoHessianMethodCall(new object[] { list_results.Items[list_results.SelectedIndices[0]].SubItems[2].Text }, m_get_domainobject_byCode);
-                caBIGDomainObject_fullName q = (caBIGDomainObject_fullName)hmc.DoHessianMethodCall(new object[] { o[0] }, m_get_domainobject_fullname);
-                caBIGDataService p = (caBIGDataService)hmc.DoHessianMethodCall(new object[] { o[1] }, m_get_dataservice);
+                ArrayList keys = (ArrayList)hmc.DoHessianMethodCall(new object[] { list_results.Items[list_results.SelectedIndices[0]].SubItems[2].Text }, m_get_domainobject_byCode);
+                caBIGDomainObject_fullName domainobject = (caBIGDomainObject_fullName)hmc.DoHessianMethodCall(new object[] { keys[0] }, m_get_domainobject_fullname);
+                caBIGDataService dataservice = (caBIGDataService)hmc.DoHessianMethodCall(new object[] { keys[1] }, m_get_dataservice);
 
                 details dt = new details();
-                dt.setdata(list_results.Items[list_results.SelectedIndices[0]].SubItems[0].Text, list_results.Items[list_results.SelectedIndices[0]].SubItems[2].Text, list_results.Items[list_results.SelectedIndices[0]].SubItems[1].Text, p.URL, p.Comments, q.ClassName, q.PackageName);
+                dt.setdata(list_results.Items[list_results.SelectedIndices[0]].SubItems[0].Text, list_results.Items[list_results.SelectedIndices[0]].SubItems[2].Text, list_results.Items[list_results.SelectedIndices[0]].SubItems[1].Text, dataservice.URL, dataservice.Comments, domainobject.ClassName, domainobject.PackageName);
             }
             catch (Exception e)
             {
